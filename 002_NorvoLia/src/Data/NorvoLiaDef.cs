@@ -1,0 +1,11 @@
+namespace NorvoLia.Data
+{
+    class NorvoLiaDef
+    {
+        public const string UpdatePath = @"_UpdateData";
+
+        public NorvoLiaDef()
+        {
+        }
+    }
+}

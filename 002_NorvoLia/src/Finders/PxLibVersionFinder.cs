@@ -1,0 +1,35 @@
+using System;
+using System.Xml;
+
+namespace NorvoLia.Finders
+{
+    public class PxLibVersionFinder : INorvoLiaVersionFinder
+    {
+        public string Extension { get { return ".lib"; } }
+
+        public string FindVersion(string file)
+        {
+            XmlDocument xml = new XmlDocument();
+            string result = string.Empty;
+
+            try
+            {
+                xml.Load(file);
+                XmlNodeList nodelist = xml.GetElementsByTagName("Version");
+
+                if (nodelist.Count > 0)
+                {
+                    // The inner text of the first Version element anywhere in the file. Load or
+                    // parse errors give empty.
+                    result = nodelist[0].InnerText;
+                }
+            }
+            catch
+            {
+                result = string.Empty;
+            }
+
+            return result;
+        }
+    }
+}

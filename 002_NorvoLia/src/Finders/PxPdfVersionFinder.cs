@@ -1,0 +1,15 @@
+namespace NorvoLia.Finders
+{
+    class PxPdfVersionFinder : INorvoLiaVersionFinder
+    {
+        public string Extension { get { return ".pdf"; } }
+
+        /// <summary>
+        /// No version is read from this type; the result is always empty.
+        /// </summary>
+        public string FindVersion(string file)
+        {
+            return (string.Empty);
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+
+namespace NorvoLia.Finders
+{
+    class PxVarVersionFinder : INorvoLiaVersionFinder
+    {
+        public string Extension { get { return ".var"; } }
+
+        public string FindVersion(string file)
+        {
+            string result = string.Empty;
+
+            if (!File.Exists(file))
+                return result;
+
+            try
+            {
+                string[] lines = File.ReadAllLines(file);
+                if (lines != null)
+                {
+                    if (lines.Length > 0)
+                    {
+                        // Second space-separated word of the first line, so "VAR 2.0 x" gives
+                        // "2.0". Repeated spaces count as empty words.
+                        string[] keys = lines[0].Split(' ');
+                        if (keys.Length > 1)
+                        {
+                            result = keys[1];
+                        }
+                    }
+                }
+            }
+            catch
+            {
+                result = string.Empty;
+            }
+
+            return result;
+        }
+    }
+}
