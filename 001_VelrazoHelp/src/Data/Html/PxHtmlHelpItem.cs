@@ -1,6 +1,7 @@
 using System;
 using System.IO;
-using Velrazo.Help.Data.Html.Parser;
+using System.Linq;
+using HtmlAgilityPack;
 
 
 namespace Velrazo.Help.Data.Html
@@ -118,7 +119,7 @@ namespace Velrazo.Help.Data.Html
 
                 // A page with any parse error is rejected whole, and the reasons are logged one
                 // per line.
-                if ((doc.ParseErrors != null) && (doc.ParseErrors.Count > 0))
+                if ((doc.ParseErrors != null) && (doc.ParseErrors.Count() > 0))
                 {
                     if (provider != null)
                     {

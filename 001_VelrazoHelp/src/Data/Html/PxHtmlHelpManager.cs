@@ -1,6 +1,6 @@
 using System.IO;
 using System.Windows.Controls;
-using Velrazo.Help.Data.Html.Parser;
+using HtmlAgilityPack;
 namespace Velrazo.Help.Data.Html
 {
     public class PxHtmlHelpManager : PxHelpObjectBase, IPxHelpManager
@@ -13,6 +13,7 @@ namespace Velrazo.Help.Data.Html
         }
 
         private string _helpPath = "";
+        private IPxHelpItem _currentItem = null;
 
         #region IPxHelpManager Members
 
@@ -48,6 +49,19 @@ namespace Velrazo.Help.Data.Html
         public PxHelpKeywordsCollection Keywords { get; private set; }
 
         /// <summary>
+        /// Topic shown
+        /// </summary>
+        public IPxHelpItem CurrentItem
+        {
+            get { return _currentItem; }
+            private set
+            {
+                _currentItem = value;
+                OnPropertyChanged("CurrentItem");
+            }
+        }
+
+        /// <summary>
         /// Initialize help
         /// </summary>
         /// <param name="helpPath">Help path</param>
@@ -73,6 +87,12 @@ namespace Velrazo.Help.Data.Html
                 if (helpItem == null) continue;
                 if (!helpItem.IsInToc) continue;
                 Items.Add(helpItem);
+
+                foreach (PxHelpKeywordData keyword in helpItem.HelpKeywords)
+                {
+                    if (!Keywords.ContainsKey(keyword.Key)) Keywords.Add(keyword.Key, new PxHelpKeywordDatasCollection());
+                    Keywords[keyword.Key].Add(keyword);
+                }
             }
 
             //create toc
@@ -90,6 +110,10 @@ namespace Velrazo.Help.Data.Html
         /// <param name="reference">Reference item</param>
         public void Show(string reference)
         {
+            // An unknown reference leaves the current topic as it was.
+            IPxHelpItem item = Items.FindItemFromID(reference);
+            if (item == null) item = Items.FindItemFromFile(reference);
+            if (item != null) CurrentItem = item;
         }
         #endregion
     }

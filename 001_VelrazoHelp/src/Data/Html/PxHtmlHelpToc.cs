@@ -62,6 +62,8 @@ namespace Velrazo.Help.Data.Html
                 // A missing, empty or unknown ParentID makes the item a root node.
                 IPxHelpTocItem tocParent = FindItem(item.ParentID);
                 IPxHelpTocItem tocChild = FindItem(item.ID);
+                // A repeated ID has no node of its own, so the first item's node is placed once.
+                if ((tocChild != null) && (tocChild.HelpItem != item)) continue;
 
                 if (tocParent == null)
                 {
