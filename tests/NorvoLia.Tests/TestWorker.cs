@@ -94,6 +94,7 @@ namespace NorvoLia.Tests
         protected void Publish(string version)
         {
             NorvoLiaTree tree = new NorvoLiaTree();
+            tree.InsertNoVersioned = true;
             tree.ParseFolder(version);
             Directory.CreateDirectory(SourceFolder);
             tree.Save(Path.Combine(SourceFolder, "UpdateData.xml"));
@@ -108,7 +109,7 @@ namespace NorvoLia.Tests
         protected static string[] Tree(string folder)
         {
             return Directory.GetFiles(folder, "*", SearchOption.AllDirectories)
-                .Select(f => f.Substring(folder.Length + 1) + "=" + File.ReadAllText(f)).OrderBy(f => f).ToArray();
+                .Select(f => f.Substring(folder.Length + 1) + "=" + File.ReadAllText(f)).OrderBy(f => f, StringComparer.Ordinal).ToArray();
         }
 
         public virtual void Dispose()

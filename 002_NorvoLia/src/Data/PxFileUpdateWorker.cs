@@ -238,6 +238,9 @@ namespace NorvoLia.Data
 			ReportProgress(4, msg);
 			dir = _fu.SourceFolder + System.IO.Path.DirectorySeparatorChar + AppName + System.IO.Path.DirectorySeparatorChar + "Update";
 			Parallel.ForEach(UpdateFiles, node => {
+				if (CancellationPending == true) {
+					return;
+				}
 				string src = node.FullPath.Replace("$(AppPath)", dir);
 				string dst = node.FullPath.Replace("$(AppPath)", DestinationFolder);
 				string st = "";
@@ -246,7 +249,7 @@ namespace NorvoLia.Data
 					st = "Destination path is outside the application folder";
 					ReportProgress(-3, new NodeData(node, st));
 				}
-				else if (_fu.CopyFile(src, dst, out st) == false) {
+				else if (_fu.CreateDirectory(Path.GetDirectoryName(dst)) == false || _fu.CopyFile(src, dst, out st) == false) {
 					ReportProgress(-3, new NodeData(node, st));
 				}
 				else {
@@ -301,6 +304,9 @@ namespace NorvoLia.Data
 			string	dir = _fu.SourceFolder + System.IO.Path.DirectorySeparatorChar + AppName + System.IO.Path.DirectorySeparatorChar + "Update";
 			try {
 				Parallel.ForEach(UpdateFiles, node => {
+					if (CancellationPending == true) {
+						return;
+					}
 					string src = node.FullPath.Replace("$(AppPath)", dir);
 					string dst = node.FullPath.Replace("$(AppPath)", DestinationFolder);
 					string st = "";
@@ -309,7 +315,7 @@ namespace NorvoLia.Data
 						st = "Destination path is outside the application folder";
 						ReportProgress(-3, new NodeData(node, st));
 					}
-					else if (_fu.CopyFile(src, dst, out st) == false) {
+					else if (_fu.CreateDirectory(Path.GetDirectoryName(dst)) == false || _fu.CopyFile(src, dst, out st) == false) {
 						ReportProgress(-3, new NodeData(node, st));
 					}
 					else {

@@ -195,6 +195,36 @@ namespace NorvoLia.Data.UI
             this._updTask.StartCheck();
         }
 
+        private void btnInstall_Click(object sender, RoutedEventArgs e)
+        {
+            if (this.TaskRunning)
+                return;
+
+            if (this._updTask == null)
+            {
+                this._updTask = new PxFileUpdateWorker(this._updaterType);
+                this._updTask.RunWorkerStarted += _updTask_RunWorkerStarted;
+                this._updTask.RunWorkerCompleted += _updTask_RunWorkerCompleted;
+                this._updTask.ProgressChanged += _updTask_ProgressChanged;
+            }
+
+            // Without an install key the application goes under <ProgramFiles>\Velrazo\<APP>.
+            string installFolder = this._folderToUpdate;
+            if (string.IsNullOrEmpty(installFolder))
+                installFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "Velrazo", this._appNameToUpdate);
+
+            this._updTask.AppName = this._appNameToUpdate;
+            this._updTask.DestinationFolder = installFolder;
+            this._updTask.CheckUnversionedFiles = CheckUnversionedFiles;
+            this._updTask.CreateDesktopShortcut = true;
+            this._updTask.CreateStartMenuShortcut = true;
+            this._folderToUpdate = installFolder;
+
+            this.Items.Fill(null);
+
+            this._updTask.StartInstall();
+        }
+
         private void btnGuide_Click(object sender, RoutedEventArgs e)
         {
             HelpWindow win = new HelpWindow();
