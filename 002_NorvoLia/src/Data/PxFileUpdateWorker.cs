@@ -224,7 +224,7 @@ namespace NorvoLia.Data
 			ReportProgress(2, msg);
 			msg = "Create archive of the current version of '" + AppName + "'...";
 			ReportProgress(3, msg);
-			string dest = Path.Combine(copyPath, "VTB2.zip");
+			string dest = Path.Combine(copyPath, AppName + ".zip");
 			try {
 				ZipFile.CreateFromDirectory(SourceFolder, dest, CompressionLevel.Optimal, false);
 			}
@@ -396,7 +396,7 @@ namespace NorvoLia.Data
 			ReportProgress(2, msg);
 			msg = "Create archive of the current version of '" + AppName + "'...";
 			ReportProgress(3, msg);
-			string dest = Path.Combine(copyPath, "VTB2.zip");
+			string dest = Path.Combine(copyPath, AppName + ".zip");
 			try {
 				ZipFile.CreateFromDirectory(SourceFolder, dest, CompressionLevel.Optimal, false);
 			}
