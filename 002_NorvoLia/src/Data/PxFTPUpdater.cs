@@ -15,7 +15,14 @@ namespace NorvoLia.Data
 
         public override string SourceFolder
         {
-            get { return @"ftp://files.updates.example/web/file_download"; }
+            get
+            {
+                // NORVOLIA_FTP_SOURCE, when set, points the update source at another server.
+                string source = Environment.GetEnvironmentVariable("NORVOLIA_FTP_SOURCE");
+                if (!string.IsNullOrEmpty(source))
+                    return source;
+                return @"ftp://files.updates.example/web/file_download";
+            }
         }
 
         public override bool CreateDirectory(string name)
