@@ -16,8 +16,19 @@ namespace NorvoLia.Tests
             return worker.Run(w => { w.AppName = AppName; w.DestinationFolder = destination; w.CreateDesktopShortcut = true; w.CreateStartMenuShortcut = true; w.StartInstall(); });
         }
 
+        private string StartMenuGroup
+        {
+            get { return Environment.GetFolderPath(Environment.SpecialFolder.StartMenu) + Path.DirectorySeparatorChar + "Velrazo"; }
+        }
+
         public override void Dispose()
         {
+            if (Directory.Exists(StartMenuGroup))
+            {
+                File.Delete(Path.Combine(StartMenuGroup, AppName + ".lnk"));
+                if (!Directory.EnumerateFileSystemEntries(StartMenuGroup).Any())
+                    Directory.Delete(StartMenuGroup);
+            }
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\Velrazo\" + AppName, false);
             Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", null);
             base.Dispose();
@@ -37,7 +48,8 @@ namespace NorvoLia.Tests
             Assert.Equal(3, worker.Files(-4).Count);
             Assert.Contains("TargetPath=" + Path.Combine(installed, AppName + ".exe"), File.ReadAllLines(Path.Combine(desktop, AppName + ".lnk")));
             Assert.Contains("Create desktop shortcut...Ok\n", worker.Text);
-            Assert.Contains("Create start menu shortcut...", worker.Text);
+            Assert.Contains("Create start menu shortcut...Ok\n", worker.Text);
+            Assert.Contains("TargetPath=" + Path.Combine(installed, AppName + ".exe"), File.ReadAllLines(Path.Combine(StartMenuGroup, AppName + ".lnk")));
             Assert.Equal(installed, PxRegistryManager.ReadInstallKey(AppName));
             Assert.EndsWith("Terminated\n", worker.Text);
         }

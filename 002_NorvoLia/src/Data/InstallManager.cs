@@ -46,10 +46,11 @@ namespace NorvoLia.Data
             try
             {
                 string linkName = Path.ChangeExtension(Path.GetFileName(filename), ".lnk");
-                // The group folder under the Start menu is not created here. Any failure in Save
+                // The group folder under the Start menu is created when missing. Any failure in Save
                 // is reported as false.
                 string path = Environment.GetFolderPath(Environment.SpecialFolder.StartMenu)
                     + Path.DirectorySeparatorChar + groupName + Path.DirectorySeparatorChar + linkName;
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
 
                 WshShell shell = new WshShell();
                 IWshShortcut sc = (IWshShortcut)shell.CreateShortcut(path);

@@ -176,7 +176,7 @@ namespace NorvoLia.Data.UI
                 return;
 
             // Handlers are attached only when a new worker is created. The updater type from the
-            // arguments is passed only by Check and Update.
+            // arguments is passed only by Check, Install and Update.
             if (this._updTask == null)
             {
                 this._updTask = new PxFileUpdateWorker(this._updaterType);
