@@ -71,6 +71,11 @@ namespace Velrazo.Help.Tests
             Assert.Equal(new[] { "Home", "Setup" }, manager.Keywords["start"].Select(k => k.Item.Title).OrderBy(t => t));
             Assert.Equal("Setup", manager.Keywords["install"].Single().Item.Title);
             Assert.Empty(_log);
+
+            // Loading again replaces what the first load gave.
+            Assert.True(manager.Initialize(_folder, false));
+            Assert.Equal(2, manager.Items.Count);
+            Assert.Equal("Home(Setup)", Titles(manager.Toc.Nodes));
         }
 
         [Fact]

@@ -72,6 +72,7 @@ namespace Velrazo.Help.Data.Html
             // A missing folder returns false and leaves the earlier state untouched.
             if (!Directory.Exists(fullpath)) return false;
 
+            Items.Clear();
             Toc.Nodes.Clear();
             Keywords.Clear();
 

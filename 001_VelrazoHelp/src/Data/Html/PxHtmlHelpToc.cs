@@ -64,6 +64,8 @@ namespace Velrazo.Help.Data.Html
                 IPxHelpTocItem tocChild = FindItem(item.ID);
                 // A repeated ID has no node of its own, so the first item's node is placed once.
                 if ((tocChild != null) && (tocChild.HelpItem != item)) continue;
+                // A page that names itself as its parent is a root node.
+                if (tocParent == tocChild) tocParent = null;
 
                 if (tocParent == null)
                 {
