@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Xunit;
 
 namespace NorvoLia.Tests
@@ -43,6 +44,12 @@ namespace NorvoLia.Tests
 
             Assert.Equal(new[] { AppPath("a.mem") + " 1.0", AppPath("c.css") + " 1.5", AppPath("readme.txt") + " -1", AppPath("sub/b.var") + " 2.0" },
                 worker.UpdateFiles.Select(n => n.FullPath + " " + n.CurrVersion).OrderBy(s => s));
+
+            // The same worker runs again once it has ended.
+            Assert.True(SpinWait.SpinUntil(() => !worker.Running, 10000));
+            worker.Reports.Clear();
+            worker.Run(w => w.StartInfo());
+            Assert.EndsWith("Read files versions...Ok\n", worker.Text);
         }
     }
 }

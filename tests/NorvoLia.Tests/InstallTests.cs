@@ -72,6 +72,18 @@ namespace NorvoLia.Tests
         }
 
         [Fact]
+        public void InstallOntoAFileEnds()
+        {
+            Publish(Folder("new", "a.mem", "VER 1.1"));
+            string file = Path.Combine(Folder("blocked", "installed", "a file"), "installed");
+
+            TestWorker worker = Install(file);
+
+            Assert.EndsWith("Create folder for the installation...", worker.Text);
+            Assert.Equal("a file", File.ReadAllText(file));
+        }
+
+        [Fact]
         public void StopLeavesTheRemainingFilesUncopied()
         {
             Publish(Folder("new", Enumerable.Range(0, 60).SelectMany(i => new[] { "f" + i + ".mem", "VER 1." + i }).ToArray()));

@@ -35,6 +35,7 @@ namespace NorvoLia.Tests
 
         public TestWorker Run(Action<PxFileUpdateWorker> start)
         {
+            _done.Reset();
             start(this);
             Assert.True(_done.WaitOne(60000), "the worker did not end");
             return this;

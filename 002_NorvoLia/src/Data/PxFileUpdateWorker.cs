@@ -299,7 +299,15 @@ namespace NorvoLia.Data
 			NorvoLiaFileNodesCollection fNodes = new NorvoLiaFileNodesCollection();
 			fNodes.Fill(fTree.Root);
 			NorvoLiaDiff diff = new NorvoLiaDiff();
-			UpdateFiles = diff.CheckUpdate(fNodes, null, CheckUnversionedFiles);
+			try {
+				UpdateFiles = diff.CheckUpdate(fNodes, null, CheckUnversionedFiles);
+			}
+			catch (Exception ex) {
+				msg = "ERROR!! " + ex.Message + "\n" + ex.StackTrace;
+				ReportProgress(7, msg);
+				DoWork -= new WPFBackgroundWorkerDoWork(_updTask_DoWorkInstall);
+				return;
+			}
 			ReportProgress(-5, null);
 			string	dir = _fu.SourceFolder + System.IO.Path.DirectorySeparatorChar + AppName + System.IO.Path.DirectorySeparatorChar + "Update";
 			try {
@@ -469,7 +477,11 @@ namespace NorvoLia.Data
 			try {
 				diskTree.ParseFolder(DestinationFolder);
 			}
-			catch (Exception) {
+			catch (Exception ex) {
+				msg = "Failed\n" + ex.Message;
+				ReportProgress(2, msg);
+				DoWork -= new WPFBackgroundWorkerDoWork(_updTask_DoWorkInfo);
+				return;
 			}
 			diskTree.Root.Name = "$(AppPath)";
 			UpdateFiles = NorvoLiaDiffNodesCollection.FillList(diskTree.Root);

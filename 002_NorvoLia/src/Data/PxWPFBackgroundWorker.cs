@@ -60,11 +60,18 @@ namespace NorvoLia.Data
             WPFBackgroundWorkerEventArgs e = new WPFBackgroundWorkerEventArgs();
             RaiseRunWorkerStarted(e);
 
-            RaiseDoWork(e);
-            RaiseRunWorkerCompleted(e);            
+            try
+            {
+                RaiseDoWork(e);
+            }
+            finally
+            {
+                RaiseRunWorkerCompleted(e);
 
-            _cancellationPending = false;
-            _running = false;
+                _cancellationPending = false;
+                _mainTask = null;
+                _running = false;
+            }
         }
         #region Events
         public event WPFBackgroundWorkerStarted RunWorkerStarted;
