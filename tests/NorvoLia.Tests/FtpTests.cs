@@ -68,13 +68,16 @@ namespace NorvoLia.Tests
         {
             Publish(Folder("new", "a.mem", "VER 1.0", "sub/deep/b.var", "VAR 2.0", "gone.mem", "VER 1.0"));
             File.Delete(Path.Combine(SourceFolder, "Update", "gone.mem"));
-            string installed = Path.Combine(Root, "installed");
+            string installed = Folder("installed", "gone.mem", "VER 0.9");
 
             TestWorker worker = new TestWorker("ftp").Run(w => { w.AppName = AppName; w.DestinationFolder = installed; w.StartInstall(); });
 
             Assert.Equal(new[] { AppPath("a.mem"), AppPath("sub/deep/b.var") }, worker.Files(-4).Keys.OrderBy(k => k, StringComparer.Ordinal));
             Assert.Contains("550", worker.Files(-3)[AppPath("gone.mem")]);
             Assert.Equal("VAR 2.0", File.ReadAllText(Path.Combine(installed, "sub", "deep", "b.var")));
+            // The failed download leaves the file that was there.
+            Assert.Equal("VER 0.9", File.ReadAllText(Path.Combine(installed, "gone.mem")));
+            Assert.False(File.Exists(Path.Combine(installed, "gone.mem.part")));
             Assert.EndsWith("Terminated\n", worker.Text);
         }
     }

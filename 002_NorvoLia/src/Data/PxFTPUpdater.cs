@@ -59,14 +59,15 @@ namespace NorvoLia.Data
 
             FileStream outStream = null;
             int iReadCount = 0;
+            int iTotalCount = 0;
+            // The download goes to a ".part" file that replaces the destination only once complete.
+            string partName = destination + ".part";
             try
             {
-                if (File.Exists(destination))
-                    File.Delete(destination);
                 string dir = Path.GetDirectoryName(destination);
                 if (!Directory.Exists(dir))
                     Directory.CreateDirectory(dir);
-                outStream = new FileStream(destination, FileMode.Create);
+                outStream = new FileStream(partName, FileMode.Create);
             }
             catch (Exception ex)
             {
@@ -92,6 +93,7 @@ namespace NorvoLia.Data
                     RaiseUpdateProgress(new PxFileUpdaterEventArgs(0, (int)lSize, iReadCount));
     
                     outStream.Write(m_Buffer, 0, iReadCount);
+                    iTotalCount += iReadCount;
 
                     iReadCount = ftpStream.Read(m_Buffer, 0, ByteSize);
                 }
@@ -99,16 +101,20 @@ namespace NorvoLia.Data
                 outStream.Flush();
                 outStream.Close();
                 response.Close();
+                if (File.Exists(destination))
+                    File.Delete(destination);
+                File.Move(partName, destination);
             }
             catch (Exception ex)
             {
                  msg = ex.Message;
                 RaiseOperationAborted(new PxFileUpdaterEventArgs(ex.Message));
                 outStream.Close();
+                File.Delete(partName);
                 return false;
             }
 
-            RaiseOperationClosed(new PxFileUpdaterEventArgs(0, iReadCount, iReadCount));
+            RaiseOperationClosed(new PxFileUpdaterEventArgs(0, iTotalCount, iTotalCount));
             return true;
         }
 

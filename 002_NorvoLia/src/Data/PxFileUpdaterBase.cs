@@ -36,10 +36,7 @@ namespace NorvoLia.Data
 			}
 			bool	ok = true;
 			try {
-				if (File.Exists(destination)) {
-					File.Delete(destination);
-				}
-				File.Copy(source, destination);
+				File.Copy(source, destination, true);
 			}
 			catch (Exception) {
 				ok = false;
@@ -55,10 +52,7 @@ namespace NorvoLia.Data
 			}
 			bool	ok = true;
 			try {
-				if (File.Exists(destination)) {
-					File.Delete(destination);
-				}
-				File.Copy(source, destination);
+				File.Copy(source, destination, true);
 			}
 			catch (Exception ex) {
 				msg = ex.Message;
