@@ -47,6 +47,36 @@ namespace NorvoLia.Tests
             Assert.Equal("Restore the selected archive ?", new PxLocExtension("#Restore the selected archive ?#").ProvideValue(null));
             Assert.Equal("@_No such text", Locale.Instance["@_No such text"]);
             Assert.Equal("@_No such text", new PxLocExtension("#No such text#").ProvideValue(null));
+
+            // A disposed extension no longer follows the language.
+            PxLocExtension loc = new PxLocExtension("#Close all#");
+            int changes = 0;
+            loc.PropertyChanged += (s, e) => changes++;
+            _settings.CurrentLanguage = "ita";
+            Assert.Equal(2, changes);
+            loc.Dispose();
+            _settings.CurrentLanguage = "eng";
+            Assert.Equal(2, changes);
+        }
+
+        [Fact]
+        public void LanguageFileWithACommentAmongItsLanguagesLoads()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "norvolia_lang_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "extra.lang"), "<NorvoLia><Languages><!-- italiano --><Language Id=\"ita\"/></Languages>" +
+                "<Strings><String Text=\"@_Extra\"><ita>In più</ita></String></Strings></NorvoLia>");
+            try
+            {
+                Assert.True(Locale.Instance.AddDirectory(folder));
+                _settings.CurrentLanguage = "ita";
+                Assert.Equal("In più", Locale.Instance["@_Extra"]);
+            }
+            finally
+            {
+                Locale.Instance.RemoveDirectory(folder);
+                Directory.Delete(folder, true);
+            }
         }
     }
 }

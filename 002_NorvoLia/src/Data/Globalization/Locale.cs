@@ -232,12 +232,12 @@ namespace NorvoLia.Data.Globalization
             _arrDirs.Add(directory);
 
             // Ricarico tutto
-            LoadTranslationFiles();
+            bool ret = LoadTranslationFiles();
 
             // alzo l'evento
             RaiseLanguagesUpdated(new LocaleEventArgs());
 
-            return (true);
+            return (ret);
         }
 
         /// <summary>
@@ -357,6 +357,10 @@ namespace NorvoLia.Data.Globalization
                 // Scandisco tutte le istruzioni all'interno di "Languages"
                 foreach (XmlNode node in list[0].ChildNodes)
                 {
+                    // Commenti e testi non hanno attributi
+                    if (node.NodeType != XmlNodeType.Element)
+                        continue;
+
                     // Cerco l'id della linjgua
                     XmlAttribute idAttribute = node.Attributes[@"Id"];
                     if (idAttribute != null)

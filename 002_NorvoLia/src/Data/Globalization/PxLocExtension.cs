@@ -33,6 +33,7 @@ namespace NorvoLia.Data.Globalization
 
         public override void Dispose()
         {
+            Locale.Instance.CultureChanged -= new CultureChanged(Instance_CultureChanged);
         }
 
         ~PxLocExtension()
