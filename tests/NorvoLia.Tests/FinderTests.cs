@@ -28,6 +28,11 @@ namespace NorvoLia.Tests
             string[] exts = typeof(PxVersionFinderDefines).GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => (string)f.GetValue(null)).ToArray();
 
             Assert.Equal(20, exts.Length);
+            // A DLL that is no assembly beside the plug-ins is passed over.
+            string native = Path.Combine(Directory.GetCurrentDirectory(), "native.dll");
+            File.WriteAllText(native, "not an assembly");
+            try { PxFindersCollection.Instance.Init(Directory.GetCurrentDirectory()); }
+            finally { File.Delete(native); }
             foreach (string ext in exts) Assert.Equal(ext, PxFindersCollection.Instance.GetFinder(ext).Extension);
             Assert.Null(PxFindersCollection.Instance.GetFinder(".txt"));
         }

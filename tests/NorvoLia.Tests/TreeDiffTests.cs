@@ -54,20 +54,21 @@ namespace NorvoLia.Tests
         [Fact]
         public void DiffDecisions()
         {
-            NorvoLiaFileNodesCollection server = Files("newer", "1.1", "older", "1.1", "equal", "1.0", "longer", "1.0.1", "shorter", "1.0", "missing", "1.0", "single", "4", "nolocal", "2.0", "bothempty", "", "unknown", "-1");
-            NorvoLiaFileNodesCollection local = Files("newer", "1.0", "older", "1.2", "equal", "1.0", "longer", "1.0", "shorter", "1.0.1", "single", "5", "nolocal", "", "bothempty", "", "unknown", "1.0");
+            NorvoLiaFileNodesCollection server = Files("newer", "1.1", "older", "1.1", "equal", "1.0", "longer", "1.0.1", "shorter", "1.0", "missing", "1.0", "single", "4", "nolocal", "2.0", "bothempty", "", "unknown", "-1", "lettered", "1.1");
+            NorvoLiaFileNodesCollection local = Files("newer", "1.0", "older", "1.2", "equal", "1.0", "longer", "1.0", "shorter", "1.0.1", "single", "5", "nolocal", "", "bothempty", "", "unknown", "1.0", "lettered", "1.0b");
             NorvoLiaDiff diff = new NorvoLiaDiff();
 
             NorvoLiaDiffNodesCollection upd = diff.CheckUpdate(server, local, false);
 
-            Assert.Equal(new[] { "longer", "missing", "newer", "nolocal", "single", "unknown" }, Names(upd));
+            // A part that is no number counts as a missing one: "1.0b" is older than "1.1".
+            Assert.Equal(new[] { "lettered", "longer", "missing", "newer", "nolocal", "single", "unknown" }, Names(upd));
             Assert.Equal("", upd.Single(n => n.FullPath.EndsWith("missing")).CurrVersion);
-            Assert.Equal(10, diff.CheckList.Count);
+            Assert.Equal(11, diff.CheckList.Count);
 
             upd = diff.CheckUpdate(server, local, true);
 
-            Assert.Equal(new[] { "longer", "missing", "newer", "nolocal", "single" }, Names(upd));
-            Assert.Equal(8, diff.CheckList.Count);
+            Assert.Equal(new[] { "lettered", "longer", "missing", "newer", "nolocal", "single" }, Names(upd));
+            Assert.Equal(9, diff.CheckList.Count);
         }
 
         [Fact]

@@ -77,12 +77,14 @@ namespace NorvoLia.Data
                             }
                             else
                             {
+                                // Una posizione vuota o non numerica vale Int32.MinValue, come una mancante
+                                int part;
                                 List<int> serverVers = new List<int>();
                                 for (int i = 0; i < serverVer.Length; i++)
-                                    serverVers.Add((Convert.ToInt32(serverVer[i])));
+                                    serverVers.Add(Int32.TryParse(serverVer[i], out part) ? part : Int32.MinValue);
                                 List<int> localVers = new List<int>();
                                 for (int i = 0; i < localVer.Length; i++)
-                                    localVers.Add((Convert.ToInt32(localVer[i])));
+                                    localVers.Add(Int32.TryParse(localVer[i], out part) ? part : Int32.MinValue);
 
                                 // In caso di differente lunghezza delle versioni uguaglio le due versioni
                                 // inserendo delle posizioni Int32.MinValue nella versione piu' corta

@@ -90,11 +90,8 @@ namespace NorvoLia.Data
 
         public virtual void ParseFolder(string pth, IFileUpdaterLog logger)
         {
-            if (Root == null)
-            {
-                Root = new NorvoLiaFolderNode();
-                Root.Name = pth;
-            }
+            Root = new NorvoLiaFolderNode();
+            Root.Name = pth;
 
             Logger = logger;
             Error = false;
@@ -270,12 +267,18 @@ namespace NorvoLia.Data
             
             string sav = Root.Name;
             Root.Name = APP_PATH_DEF;
-            RecursiveSave(output, Root);
+            try
+            {
+                RecursiveSave(output, Root);
 
-            output.EndWithin();
-            
-            output.GetXmlDocument().Save(pth);
-            Root.Name = sav;
+                output.EndWithin();
+
+                output.GetXmlDocument().Save(pth);
+            }
+            finally
+            {
+                Root.Name = sav;
+            }
         }
         
         protected void RecursiveSave(PxXmlOutput output, NorvoLiaNode node)

@@ -51,8 +51,17 @@ namespace NorvoLia.Data
 			_finders.Clear();
 			string[]	loc = Directory.GetFiles(pth, "*.dll");
 			foreach (string st in loc) {
-				var DLL = Assembly.LoadFile(st);
-				foreach(Type type in DLL.GetTypes()) {
+				Assembly DLL;
+				Type[] types;
+				// A native DLL, or one whose types cannot load, holds no finders and is skipped.
+				try {
+					DLL = Assembly.LoadFile(st);
+					types = DLL.GetTypes();
+				}
+				catch (Exception) {
+					continue;
+				}
+				foreach(Type type in types) {
 					if (type.GetInterface("INorvoLiaVersionFinder", true) != null) {
 						INorvoLiaVersionFinder fnd = (INorvoLiaVersionFinder)(DLL.CreateInstance(type.FullName));
 						string	ext = fnd.Extension;

@@ -30,7 +30,7 @@ namespace NorvoLia.Finders
                     buffer = buffer.Trim();
 
                     int startPosition = buffer.IndexOf("{VERSION ");
-                    if (startPosition > 0)
+                    if (startPosition >= 0)
                     {
                         // 9 is the length of "{VERSION " including its trailing space.
                         string ver = buffer.Substring(startPosition + 9);
