@@ -371,7 +371,7 @@ namespace NorvoLia.Data
 			}
 			ReportProgress(6, msg);
 			msg = "Terminated\n";
-			ReportProgress(6, msg);
+			ReportProgress(7, msg);
 			DoWork -= new WPFBackgroundWorkerDoWork(_updTask_DoWorkInstall);
 		}
 
