@@ -141,10 +141,10 @@ namespace NorvoLia.Data
 			ReportProgress(3, msg);
 			msg = "Check files for update...";
 			ReportProgress(4, msg);
-			NorvoLiaTree zTree = new NorvoLiaTree();
-			zTree.InsertNoVersioned = CheckUnversionedFiles;
+			NorvoLiaTree diskTree = new NorvoLiaTree();
+			diskTree.InsertNoVersioned = CheckUnversionedFiles;
 			try {
-				zTree.ParseFolder(DestinationFolder);
+				diskTree.ParseFolder(DestinationFolder);
 			}
 			catch (Exception ex) {
 				msg = "Failed\n" + ex.Message;
@@ -152,24 +152,24 @@ namespace NorvoLia.Data
 				DoWork -= new WPFBackgroundWorkerDoWork(_updTask_DoWorkCheck);
 				return;
 			}
-			zTree.Root.Name = "$(AppPath)";
-			zTree.Save(System.IO.Directory.GetCurrentDirectory() + System.IO.Path.DirectorySeparatorChar + "Test.xml");
-			NorvoLiaFileNodesCollection zNodes = new NorvoLiaFileNodesCollection();
-			zNodes.Fill(zTree.Root);
-			NorvoLiaTree fTree = new NorvoLiaTree();
-			if (fTree.Load(dfName) == false) {
+			diskTree.Root.Name = NorvoLiaTree.APP_PATH_DEF;
+			diskTree.Save(System.IO.Directory.GetCurrentDirectory() + System.IO.Path.DirectorySeparatorChar + "Test.xml");
+			NorvoLiaFileNodesCollection diskNodes = new NorvoLiaFileNodesCollection();
+			diskNodes.Fill(diskTree.Root);
+			NorvoLiaTree sourceTree = new NorvoLiaTree();
+			if (sourceTree.Load(dfName) == false) {
 				msg = "Loading downloaded check file failed\n";
 				ReportProgress(7, msg);
 				DoWork -= new WPFBackgroundWorkerDoWork(_updTask_DoWorkCheck);
 				return;
 			}
-			NorvoLiaFileNodesCollection	fNodes = new NorvoLiaFileNodesCollection();
-			fNodes.Fill(fTree.Root);
+			NorvoLiaFileNodesCollection	sourceNodes = new NorvoLiaFileNodesCollection();
+			sourceNodes.Fill(sourceTree.Root);
 			bool error = true;
 			NorvoLiaDiff diff = new NorvoLiaDiff();
 			diff.FileChecking += new FileChecking(Diff_FileChecking);
 			try {
-				UpdateFiles = diff.CheckUpdate(fNodes, zNodes, CheckUnversionedFiles);
+				UpdateFiles = diff.CheckUpdate(sourceNodes, diskNodes, CheckUnversionedFiles);
 				error = false;
 			}
 			catch (Exception ex) {
@@ -241,8 +241,8 @@ namespace NorvoLia.Data
 				if (CancellationPending == true) {
 					return;
 				}
-				string src = node.FullPath.Replace("$(AppPath)", dir);
-				string dst = node.FullPath.Replace("$(AppPath)", DestinationFolder);
+				string src = node.FullPath.Replace(NorvoLiaTree.APP_PATH_DEF, dir);
+				string dst = node.FullPath.Replace(NorvoLiaTree.APP_PATH_DEF, DestinationFolder);
 				string st = "";
 				ReportProgress(-2, new NodeData(node, st));
 				if (IsInsideFolder(DestinationFolder, dst) == false) {
@@ -289,18 +289,18 @@ namespace NorvoLia.Data
 			}
 			msg = "Ok\n";
 			ReportProgress(3, msg);
-			NorvoLiaTree fTree = new NorvoLiaTree();
-			if (fTree.Load(dfName) == false) {
+			NorvoLiaTree sourceTree = new NorvoLiaTree();
+			if (sourceTree.Load(dfName) == false) {
 				msg = "Loading downloaded check file failed\n";
 				ReportProgress(7, msg);
 				DoWork -= new WPFBackgroundWorkerDoWork(_updTask_DoWorkInstall);
 				return;
 			}
-			NorvoLiaFileNodesCollection fNodes = new NorvoLiaFileNodesCollection();
-			fNodes.Fill(fTree.Root);
+			NorvoLiaFileNodesCollection sourceNodes = new NorvoLiaFileNodesCollection();
+			sourceNodes.Fill(sourceTree.Root);
 			NorvoLiaDiff diff = new NorvoLiaDiff();
 			try {
-				UpdateFiles = diff.CheckUpdate(fNodes, null, CheckUnversionedFiles);
+				UpdateFiles = diff.CheckUpdate(sourceNodes, null, CheckUnversionedFiles);
 			}
 			catch (Exception ex) {
 				msg = "ERROR!! " + ex.Message + "\n" + ex.StackTrace;
@@ -315,8 +315,8 @@ namespace NorvoLia.Data
 					if (CancellationPending == true) {
 						return;
 					}
-					string src = node.FullPath.Replace("$(AppPath)", dir);
-					string dst = node.FullPath.Replace("$(AppPath)", DestinationFolder);
+					string src = node.FullPath.Replace(NorvoLiaTree.APP_PATH_DEF, dir);
+					string dst = node.FullPath.Replace(NorvoLiaTree.APP_PATH_DEF, DestinationFolder);
 					string st = "";
 					ReportProgress(-2, new NodeData(node, st));
 					if (IsInsideFolder(DestinationFolder, dst) == false) {
@@ -483,7 +483,7 @@ namespace NorvoLia.Data
 				DoWork -= new WPFBackgroundWorkerDoWork(_updTask_DoWorkInfo);
 				return;
 			}
-			diskTree.Root.Name = "$(AppPath)";
+			diskTree.Root.Name = NorvoLiaTree.APP_PATH_DEF;
 			UpdateFiles = NorvoLiaDiffNodesCollection.FillList(diskTree.Root);
 			UpdateFiles.Reverse();
 			msg = "Ok\n";

@@ -261,7 +261,7 @@ namespace NorvoLia.Data.UI
 
             // The update is staged in a "_UpdateData" subfolder of the installed folder, which is
             // also the source.
-            string updateDataFolder = Path.Combine(this._folderToUpdate, "_UpdateData");
+            string updateDataFolder = Path.Combine(this._folderToUpdate, NorvoLiaDef.UpdatePath);
 
             this._updTask.SourceFolder = this._folderToUpdate;
             this._updTask.DestinationFolder = updateDataFolder;
