@@ -5,7 +5,7 @@ namespace NorvoLia.Finders
 {
     public class PxAddinVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".addin"; } }
+        public string Extension { get { return PxVersionFinderDefines.ADDIN; } }
 
         public string FindVersion(string file)
         {

@@ -5,7 +5,7 @@ namespace NorvoLia.Finders
 {
     class PxCodegenVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".codegen"; } }
+        public string Extension { get { return PxVersionFinderDefines.CODEGEN; } }
 
         public string FindVersion(string file)
         {

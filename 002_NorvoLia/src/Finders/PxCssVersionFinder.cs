@@ -8,7 +8,7 @@ namespace NorvoLia.Finders
     /// </summary>
     public class PxCssVersionFinder : INorvoLiaVersionFinder
     {
-        public virtual string Extension { get { return ".css"; } }
+        public virtual string Extension { get { return PxVersionFinderDefines.CSS; } }
 
         public virtual string FindVersion(string file)
         {

@@ -5,7 +5,7 @@ namespace NorvoLia.Finders
 {
     class PxDefVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".def"; } }
+        public string Extension { get { return PxVersionFinderDefines.DEF; } }
 
         public string FindVersion(string file)
         {

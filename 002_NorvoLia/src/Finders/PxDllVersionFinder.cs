@@ -6,7 +6,7 @@ namespace NorvoLia.Finders
 {
     class PxDllVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".dll"; } }
+        public string Extension { get { return PxVersionFinderDefines.DLL; } }
 
         public string FindVersion(string file)
         {

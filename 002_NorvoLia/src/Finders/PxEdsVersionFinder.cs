@@ -5,7 +5,7 @@ namespace NorvoLia.Finders
 {
     class PxEdsVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".eds"; } }
+        public string Extension { get { return PxVersionFinderDefines.EDS; } }
 
         /// <summary>
         /// Joins fileversion and filerevision with a dot, so "1" and "3" give "1.3".

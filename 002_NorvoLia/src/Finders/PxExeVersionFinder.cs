@@ -6,7 +6,7 @@ namespace NorvoLia.Finders
 {
     class PxExeVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".exe"; } }
+        public string Extension { get { return PxVersionFinderDefines.EXE; } }
 
         public string FindVersion(string file)
         {

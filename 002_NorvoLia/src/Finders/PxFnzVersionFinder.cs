@@ -6,7 +6,7 @@ namespace NorvoLia.Finders
 {
     public class PxFnzVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".fnz"; } }
+        public string Extension { get { return PxVersionFinderDefines.FNZ; } }
 
         public string FindVersion(string file)
         {

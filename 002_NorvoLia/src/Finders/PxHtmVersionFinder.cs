@@ -5,6 +5,6 @@ namespace NorvoLia.Finders
     /// </summary>
     public class PxHtmVersionFinder : PxHtmlVersionFinder
     {
-        public override string Extension { get { return ".htm"; } }
+        public override string Extension { get { return PxVersionFinderDefines.HTM; } }
     }
 }

@@ -18,7 +18,7 @@ namespace NorvoLia.Finders
         {
         }
 
-        public virtual string Extension { get { return ".html"; } }
+        public virtual string Extension { get { return PxVersionFinderDefines.HTML; } }
 
         /// <summary>
         /// Only &lt;META lines after a line containing &lt;HEAD, and before one containing

@@ -5,7 +5,7 @@ namespace NorvoLia.Finders
 {
     class PxHwcfgVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".hwcfg"; } }
+        public string Extension { get { return PxVersionFinderDefines.HWCFG; } }
 
         public string FindVersion(string file)
         {

@@ -6,7 +6,7 @@ namespace NorvoLia.Finders
 {
     class PxInfVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".inf"; } }
+        public string Extension { get { return PxVersionFinderDefines.INF; } }
 
         /// <summary>
         /// Scans until the first line that carries either marker. That line decides the result,

@@ -5,7 +5,7 @@ namespace NorvoLia.Finders
 {
     public class PxLangVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".lang"; } }
+        public string Extension { get { return PxVersionFinderDefines.LANG; } }
 
         public string FindVersion(string file)
         {

@@ -5,7 +5,7 @@ namespace NorvoLia.Finders
 {
     public class PxLibVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".lib"; } }
+        public string Extension { get { return PxVersionFinderDefines.LIB; } }
 
         public string FindVersion(string file)
         {

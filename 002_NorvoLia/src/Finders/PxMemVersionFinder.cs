@@ -5,7 +5,7 @@ namespace NorvoLia.Finders
 {
     class PxMemVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".mem"; } }
+        public string Extension { get { return PxVersionFinderDefines.MEM; } }
 
         public string FindVersion(string file)
         {

@@ -6,7 +6,7 @@ namespace NorvoLia.Finders
 {
     public class PxNgsVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".ngs"; } }
+        public string Extension { get { return PxVersionFinderDefines.NGS; } }
 
         public string FindVersion(string file)
         {

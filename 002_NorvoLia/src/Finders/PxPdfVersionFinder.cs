@@ -2,7 +2,7 @@ namespace NorvoLia.Finders
 {
     class PxPdfVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".pdf"; } }
+        public string Extension { get { return PxVersionFinderDefines.PDF; } }
 
         /// <summary>
         /// No version is read from this type; the result is always empty.

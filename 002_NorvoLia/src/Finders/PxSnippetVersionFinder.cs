@@ -5,7 +5,7 @@ namespace NorvoLia.Finders
 {
     public class PxSnippetVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".snippet"; } }
+        public string Extension { get { return PxVersionFinderDefines.SNIPPET; } }
 
         public string FindVersion(string file)
         {

@@ -5,7 +5,7 @@ namespace NorvoLia.Finders
 {
     class PxVarVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".var"; } }
+        public string Extension { get { return PxVersionFinderDefines.VAR; } }
 
         public string FindVersion(string file)
         {

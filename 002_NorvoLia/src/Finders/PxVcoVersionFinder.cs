@@ -5,7 +5,7 @@ namespace NorvoLia.Finders
 {
     class PxVcoVersionFinder : INorvoLiaVersionFinder
     {
-        public string Extension { get { return ".vco"; } }
+        public string Extension { get { return PxVersionFinderDefines.VCO; } }
 
         public string FindVersion(string file)
         {
