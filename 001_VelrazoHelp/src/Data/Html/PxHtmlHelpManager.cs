@@ -68,16 +68,15 @@ namespace Velrazo.Help.Data.Html
         /// <param name="enableEdit">Enable edit HTML raw codes</param>
         public bool Initialize(string helpPath, bool enableEdit)
         {
-            string fullpath = helpPath;
             // A missing folder returns false and leaves the earlier state untouched.
-            if (!Directory.Exists(fullpath)) return false;
+            if (!Directory.Exists(helpPath)) return false;
 
             Items.Clear();
             Toc.Nodes.Clear();
             Keywords.Clear();
 
             //load all help items from folder
-            string[] files = Directory.GetFiles(fullpath);
+            string[] files = Directory.GetFiles(helpPath);
             // Only files directly in the folder are read, whatever their extension; subfolders are
             // skipped.
             foreach (string file in files)
