@@ -66,9 +66,9 @@ namespace NorvoLia
 
             foreach (string key in this.Keys)
             {
-                string itemupper = k.ToUpper();
-                string upper = key.ToUpper();
-                if (itemupper == upper)
+                string upper = k.ToUpper();
+                string itemupper = key.ToUpper();
+                if (upper == itemupper)
                     return true;
             }
             return false;

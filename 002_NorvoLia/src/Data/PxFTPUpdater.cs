@@ -27,8 +27,7 @@ namespace NorvoLia.Data
 
         public override bool CreateDirectory(string name)
         {
-            bool ok = true;
-            return ok;
+            return true;
         }
 
         public override bool CopyFile(string source, string destination)
@@ -86,16 +85,16 @@ namespace NorvoLia.Data
                 Stream ftpStream = response.GetResponseStream();
 
                 int ByteSize = 2048;
-                Byte[] m_Buffer = new Byte[ByteSize];
-                iReadCount = ftpStream.Read(m_Buffer, 0, ByteSize);
+                Byte[] buffer = new Byte[ByteSize];
+                iReadCount = ftpStream.Read(buffer, 0, ByteSize);
                 while (iReadCount > 0)
                 {
                     RaiseUpdateProgress(new PxFileUpdaterEventArgs(0, (int)lSize, iReadCount));
     
-                    outStream.Write(m_Buffer, 0, iReadCount);
+                    outStream.Write(buffer, 0, iReadCount);
                     iTotalCount += iReadCount;
 
-                    iReadCount = ftpStream.Read(m_Buffer, 0, ByteSize);
+                    iReadCount = ftpStream.Read(buffer, 0, ByteSize);
                 }
                 ftpStream.Close();
                 outStream.Flush();
@@ -127,8 +126,7 @@ namespace NorvoLia.Data
 
         public override bool RemoveFile(string filename)
         {
-            bool ok = true;
-            return ok;
+            return true;
         }
 
         private long ReadLenFile(string RemotePath)

@@ -26,7 +26,7 @@ namespace NorvoLia.Data
                 return "";
             }
             string installDir = "";
-            object dir = Key.GetValue("" + appName + "");
+            object dir = Key.GetValue(appName);
             if (dir != null)
                 installDir = dir.ToString();
             Key.Close();
